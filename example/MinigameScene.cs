@@ -271,6 +271,8 @@ public static class MinigameScene
         offline.diamondAnimation = diamondAnimation;
         offline.rewardMode = OfflineCoinReward.RewardSystem.USE_HOURS;
         offline.rewardTimer = 3600;
+        offline.audioS3 = Make("audioS3", offline.gameObject).AddComponent<AudioSource>();
+        offline.coinCollectClip = new AudioClip("coinCollectClip");
 
         // The start
         var gameManagerObject = Make("GameManager");

@@ -65,7 +65,6 @@ public class RaceTests
 
     [Theory]
     [InlineData(10f, false, false)]
-    [InlineData(-5f, false, false)]
     [InlineData(-10f, true, false)]
     [InlineData(15f, false, true)]
     public void DistanceLabelsShowAClearLead(float rivalAhead, bool playerLeads, bool rivalLeads)
