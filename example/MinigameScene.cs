@@ -53,8 +53,7 @@ public static class MinigameScene
 
         // Race UI: progress, sliders, distances, speedometer, power bar, tap area, power-ups, boost texts
         var gameUI = Make("GameUI", canvas);
-        var progressBar = Make("progressBar", gameUI);
-        progressBar.AddComponent<Image>().fillAmount = 0f;
+        var progressBar = Fill("progressBar", gameUI);
         var progressText = Label("progressText", gameUI);
         var distanceTotalText = Label("distanceTotalText", gameUI);
         var slider = Make("slider", gameUI).AddComponent<Slider>();
@@ -67,8 +66,7 @@ public static class MinigameScene
         var radialProgressBar = Make("RadialProgressBar", gameUI);
         var rpb = radialProgressBar.AddComponent<RPB>();
         radialProgressBar.AddComponent<Animator>();
-        var loadingBar = Make("LoadingBar", radialProgressBar);
-        loadingBar.AddComponent<Image>().fillAmount = 0f;
+        var loadingBar = Fill("LoadingBar", radialProgressBar);
         var textIndicator = Label("TextIndicator", radialProgressBar);
         var fillImage = Make("FillImage", radialProgressBar, false);
         fillImage.AddComponent<Image>();
@@ -213,7 +211,7 @@ public static class MinigameScene
         enemyController2.Lightning = Make("Lightning", enemy2, false);
 
         // Power bar, power-ups
-        rpb.LoadingBar = loadingBar.transform;
+        rpb.LoadingBar = loadingBar;
         rpb.TextIndicator = textIndicator.transform;
         rpb.FillImage = fillImage;
         rpb.boostLowLimit = 50f;
@@ -297,7 +295,7 @@ public static class MinigameScene
         gm.slider = slider;
         gm.enemy1Slider = enemy1Slider;
         gm.distanceTotal = 100f;
-        gm.progressBar = progressBar.transform;
+        gm.progressBar = progressBar;
         gm.progressText = progressText.transform;
         gm.LevelText = levelText.transform;
         gm.topSpeedText = topSpeedText.transform;

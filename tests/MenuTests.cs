@@ -50,10 +50,16 @@ public class MenuTests
         Assert.Null(Play.Saved("OFFLINEREWARDSLEVEL"));
     }
 
-    static void LaunchAway(double hoursAway, params string[] prefs)
+    /// <summary>A fresh data folder whose last launch was that long ago.</summary>
+    static void NewFolderAway(TimeSpan away, params string[] prefs)
     {
         Play.NewFolder(prefs);
-        File.WriteAllText(Path.Combine(Play.Folder, "timestamp.dat"), DateTime.Now.AddHours(-hoursAway).ToBinary().ToString());
+        File.WriteAllText(Path.Combine(Play.Folder, "timestamp.dat"), (DateTime.Now - away).ToBinary().ToString());
+    }
+
+    static void LaunchAway(double hoursAway, params string[] prefs)
+    {
+        NewFolderAway(TimeSpan.FromHours(hoursAway), prefs);
         Play.Relaunch();
     }
 
@@ -102,8 +108,7 @@ public class MenuTests
             reward.rewardMode = OfflineCoinReward.RewardSystem.USE_SECONDS;
             reward.rewardTimer = 60;
         });
-        Play.NewFolder();
-        File.WriteAllText(Path.Combine(Play.Folder, "timestamp.dat"), DateTime.Now.AddSeconds(-secondsAway).ToBinary().ToString());
+        NewFolderAway(TimeSpan.FromSeconds(secondsAway));
         Engine.Launch("Minigame in seconds");
         Assert.Equal(earned != null, Play.Shown("TimeReward"));
         if (earned != null) Assert.Equal(earned, Play.Text("diamondsEarnedOffline"));
