@@ -68,9 +68,12 @@ public class EnemyController : MonoBehaviour
 
     public void SlowDownEnemy()
     {
-        // A second call before ResumeNormalSpeed stores the already reduced speed, so the slowdown
-        // would stick.
-        storedSpeed = speed;
+        // A second call before ResumeNormalSpeed keeps the speed stored by the first, so the car
+        // still resumes its normal speed.
+        if (!IsInvoking("ResumeNormalSpeed"))
+        {
+            storedSpeed = speed;
+        }
         float lightningDivider = Utils.GetLightningSpeed();
         // Divider at or below 1 would not slow the car; 0 gives infinity.
         speed = speed / lightningDivider;
@@ -105,6 +108,9 @@ public class EnemyController : MonoBehaviour
 
     public void StartCar()
     {
-        rb.AddForce(Random.Range(0.95f*speed, 1.1f*speed), 0, 0);
+        if (GameManager.Instance.startGame)
+        {
+            rb.AddForce(Random.Range(0.95f*speed, 1.1f*speed), 0, 0);
+        }
     }
 }

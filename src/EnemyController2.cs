@@ -71,7 +71,10 @@ public class EnemyController2 : MonoBehaviour
 
     public void SlowDownEnemy()
     {
-        storedSpeed = speed;
+        if (!IsInvoking("ResumeNormalSpeed"))
+        {
+            storedSpeed = speed;
+        }
         float lightningDivider = Utils.GetLightningSpeed();
         speed = speed / lightningDivider;
         lightningUIEffect.SetActive(true);
@@ -89,7 +92,9 @@ public class EnemyController2 : MonoBehaviour
     {
         boostSpeedMultiplier += GameManager.Instance.enemyBoostUp;
         speed += GameManager.Instance.enemySpeedUp;
-        Utils.SetEnemy2Speed(speed);
+        // During a slow-down the bonus also goes to the speed it resumes to, and that one is saved.
+        storedSpeed += GameManager.Instance.enemySpeedUp;
+        Utils.SetEnemy2Speed(IsInvoking("ResumeNormalSpeed") ? storedSpeed : speed);
         Utils.SetEnemy2BoostSpeed(boostSpeedMultiplier);
     }
 
@@ -107,6 +112,9 @@ public class EnemyController2 : MonoBehaviour
 
     public void StartCar()
     {
-        rb.AddForce(Random.Range(0.95f * speed, 1.1f * speed), 0, 0);
+        if (GameManager.Instance.startGame)
+        {
+            rb.AddForce(Random.Range(0.95f * speed, 1.1f * speed), 0, 0);
+        }
     }
 }

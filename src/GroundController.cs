@@ -169,15 +169,12 @@ public class GroundController : MonoBehaviour
         {
             newPos = maxFinishDistance + 500;
         }
-        // Offset uses player minus finish line, the reverse of StartFinishLinePos, so the two
-        // methods give different moves for the same positions.
-        float newXPos = newPos - (player.transform.position.x - finishLine.transform.position.x);
-        // newPos is set after newXPos is already computed, so this level 1 value does not change
-        // the move here.
         if (level == 1)
         {
             newPos = level1FinishDistance;
         }
+        // As in StartFinishLinePos, the move leaves the line newPos ahead of the player.
+        float newXPos = newPos - (finishLine.transform.position.x - player.transform.position.x);
         finishLine.gameObject.transform.Translate(newXPos, 0f, 0f, Space.World);
         endRaceBarrier1.gameObject.transform.Translate(newXPos, 0f, 0f, Space.World);
         endRaceBarrier2.gameObject.transform.Translate(newXPos, 0f, 0f, Space.World);
@@ -206,24 +203,22 @@ public class GroundController : MonoBehaviour
         {
             newPos = maxFinishDistance + 500;
         }
-        // The offset is taken as the absolute gap between finish line and player, so the move is
-        // newPos minus that gap whichever side the line is on; e.g. newPos 700 and a gap of 50
-        // moves it 650.
+        if (level == 1)
+        {
+            newPos = level1FinishDistance;
+        }
+        // Whichever side the line is on, the move leaves it newPos ahead of the player; e.g.
+        // newPos 700 with the line 50 ahead moves it 650, with the player 50 past it 750.
         if (finishLine.transform.position.x >= player.transform.position.x)
         {
              newXPos = newPos - (finishLine.transform.position.x - player.transform.position.x);
         }
         else if (player.transform.position.x > finishLine.transform.position.x)
         {
-             newXPos = newPos - (player.transform.position.x - finishLine.transform.position.x);
+             newXPos = newPos + (player.transform.position.x - finishLine.transform.position.x);
 
         }
 
-        // As in the win case, this runs after newXPos is computed and so does not affect the move.
-        if (level == 1)
-        {
-            newPos = level1FinishDistance;
-        }
         finishLine.gameObject.transform.Translate(newXPos, 0f, 0f, Space.World);
         endRaceBarrier1.gameObject.transform.Translate(newXPos, 0f, 0f, Space.World);
         endRaceBarrier2.gameObject.transform.Translate(newXPos, 0f, 0f, Space.World);

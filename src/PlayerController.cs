@@ -105,7 +105,7 @@ public class PlayerController : MonoBehaviour
         if (GameManager.Instance.startGame)
         {
             // This runs on every physics step while startGame is true, so a StartCar call is
-            // queued each step and each one adds force 0.6 s later.
+            // queued each step and each one adds force 0.6 s later if the race still runs.
             Invoke("StartCar", 0.6f);
         }
         else if(!GameManager.Instance.startGame)
@@ -203,6 +203,7 @@ public class PlayerController : MonoBehaviour
         RPB.Instance.Reset();
         weakBoostText.SetActive(true);
         weakLightning.SetActive(true);
+        Invoke("EndBoost", 1.35f);
         // Any weak tap ends the on-fire chain but leaves perfectCount alone.
         onFireCount = 0;
         OnFireEffect.SetActive(false);
@@ -223,6 +224,7 @@ public class PlayerController : MonoBehaviour
         RPB.Instance.Reset();
         weakBoostLateText.SetActive(true);
         weakLightning.SetActive(true);
+        Invoke("EndBoost", 1.35f);
         onFireCount = 0;
         OnFireEffect.SetActive(false);
         BarOnFireEffect.SetActive(false);
@@ -244,6 +246,7 @@ public class PlayerController : MonoBehaviour
         trail1.Emit(10);
         trail2.Emit(10);
         weakLightning.SetActive(true);
+        Invoke("EndBoost", 1.35f);
         onFireCount = 0;
         OnFireEffect.SetActive(false);
         BarOnFireEffect.SetActive(false);
@@ -256,7 +259,7 @@ public class PlayerController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Invoked 1.35 s after Boost or MegaBoost. It hides the weak-boost texts and lightning too.
+    /// Invoked 1.35 s after each boost. It hides the texts and lightning of every kind.
     /// </summary>
     public void EndBoost()
     {
@@ -328,7 +331,10 @@ public class PlayerController : MonoBehaviour
 
     public void StartCar()
     {
-        // Launch force is the base speed alone, 35 on a fresh save.
-        rb.AddForce(speed, 0, 0);
+        // Launch force is the base speed alone, 35 on a fresh save, and only while the race runs.
+        if (GameManager.Instance.startGame)
+        {
+            rb.AddForce(speed, 0, 0);
+        }
     }
 }

@@ -77,6 +77,9 @@ namespace UnityEngine
     {
         /// <summary>Calls the method of that name after the delay, in scaled game time.</summary>
         public void Invoke(string methodName, float time) => Engine.Schedule(this, methodName, time);
+
+        /// <summary>Whether a call of that name is still waiting.</summary>
+        public bool IsInvoking(string methodName) => Engine.Waiting(this, methodName);
     }
 
     /// <summary>Position is the parent's position plus the local one; a parent's rotation is not applied.</summary>

@@ -131,6 +131,7 @@ public class RaceTests
         Assert.Equal(PlayerController.Instance.topspeed.ToString(), Play.Saved("TOPSPEED"));
         Assert.True(Play.Shown("plane3") && !Play.Shown("plane1"));
         Assert.False(Play.Shown("GameWinPopUp"));
+        Assert.Equal(750f, Play.Find("finishLine").transform.position.x - Play.Body("Player").transform.position.x, 2);
 
         var screen = Play.Do("wait 1.5");
         Assert.Contains("raceWinSound", screen);
@@ -144,6 +145,7 @@ public class RaceTests
         Play.Until(() => !GameManager.Instance.startGame);
         Assert.True(Play.Shown("gameOverText"));
         Assert.True(Play.Body("Enemy").transform.position.x > Play.Body("Player").transform.position.x);
+        Assert.Equal(250f, Play.Find("finishLine").transform.position.x - Play.Body("Player").transform.position.x, 2);
 
         var screen = Play.Do("wait 1.5");
         Assert.Contains("raceLoseSound", screen);
@@ -261,6 +263,15 @@ public class RaceTests
         Play.Do("wait 1.5");
         Assert.Equal(speed, rival.speed);
         Assert.False(Play.Shown("smokeEffect1"));
+
+        // A second strike before the first wears off still lets the rival recover.
+        foreach (var strike in new[] { "wait 0.5", "wait 1.6" })
+        {
+            PlayerController.Instance.perfectCount = 10;
+            Play.Do("click LightningUIButton");
+            Play.Do(strike);
+        }
+        Assert.Equal(speed, rival.speed);
     }
 
     [Fact]
