@@ -265,12 +265,12 @@ public class RaceTests
         Assert.False(Play.Shown("smokeEffect1"));
 
         // A second strike before the first wears off still lets the rival recover.
-        foreach (var strike in new[] { "wait 0.5", "wait 1.6" })
-        {
-            PlayerController.Instance.perfectCount = 10;
-            Play.Do("click LightningUIButton");
-            Play.Do(strike);
-        }
+        PlayerController.Instance.perfectCount = 10;
+        Play.Do("click LightningUIButton");
+        Play.Do("wait 0.5");
+        PlayerController.Instance.perfectCount = 10;
+        Play.Do("click LightningUIButton");
+        Play.Do("wait 1.6");
         Assert.Equal(speed, rival.speed);
     }
 
