@@ -58,9 +58,11 @@ public class CameraController : MonoBehaviour
             currentFOV = Camera.main.fieldOfView;
             if (shakeOn == true)
             {
-                // Intensity is reset to 0.08 every frame before decaying, so the shake never
-                // actually fades while shakeOn is true.
-                shake_intensity = 0.08f;
+                // Intensity decays each frame from the value the shake began with and stops at 0.
+                if (shake_intensity < 0f)
+                {
+                    shake_intensity = 0f;
+                }
                 transform.rotation = new Quaternion(originRotation.x,
                     originRotation.y + Random.Range(-shake_intensity, shake_intensity) * 0.1f,
                     originRotation.z,

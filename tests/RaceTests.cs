@@ -99,6 +99,11 @@ public class RaceTests
         Assert.Equal(counted ? 1 : 0, GameManager.Instance.boostCount);
         Assert.True(Play.Body("Player").velocity.x - before > push);
         Assert.InRange(rpb.currentAmount, -2f, 3f);
+        // The shake fades out well before it is stopped after a second.
+        var camera = CameraController.Instance;
+        Play.Do("wait 0.3");
+        Assert.Equal(camera.originRotation.y, camera.transform.rotation.y, 5);
+        Assert.Equal(camera.originRotation.w, camera.transform.rotation.w, 5);
     }
 
     [Fact]
