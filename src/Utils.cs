@@ -52,114 +52,98 @@ public static class Utils
 	/// <summary>
 	/// Nothing checks the balance, so the stored count can go negative.
 	/// </summary>
-	public static void SpendDiamonds(int add) {
-        var count = Utils.GetDiamonds() - add;
+	public static void SpendDiamonds(int spend) {
+        var count = Utils.GetDiamonds() - spend;
         PlayerPrefs.SetInt(PLAYER_PREFS_DIAMONDS, count);
         PlayerPrefs.Save();
     }
 
     // Setters
-    public static void SetSpeed(float set)
+    public static void SetSpeed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_PLAYERSPEED, value);
         PlayerPrefs.Save();
     }
-    public static void SetBoostSpeed(float set)
+    public static void SetBoostSpeed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_BOOSTSPEED, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetMegaBoostSpeed(float set)
+    public static void SetMegaBoostSpeed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_MEGABOOSTSPEED, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetLightningSpeed(float set)
+    public static void SetLightningSpeed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_LIGHTNINGSPEED, value);
         PlayerPrefs.Save();
     }
-    public static void SetLevel(int set)
+    public static void SetLevel(int value)
     {
-        var value = set;
         PlayerPrefs.SetInt(PLAYER_PREFS_LEVEL, value);
         PlayerPrefs.Save();
     }
-    public static void SetBoostUpgradeLevel(int set)
+    public static void SetBoostUpgradeLevel(int value)
     {
-        var value = set;
         PlayerPrefs.SetInt(PLAYER_PREFS_BOOSTUPGRADELEVEL, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetSpeedUpgradeLevel(int set)
+    public static void SetSpeedUpgradeLevel(int value)
     {
-        var value = set;
         PlayerPrefs.SetInt(PLAYER_PREFS_SPEEDUPGRADELEVEL, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetLightningUpgradeLevel(int set)
+    public static void SetLightningUpgradeLevel(int value)
     {
-        var value = set;
         PlayerPrefs.SetInt(PLAYER_PREFS_LIGHTNINGUPGRADELEVEL, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetOfflineRewardsLevel(int set)
+    public static void SetOfflineRewardsLevel(int value)
     {
-        var value = set;
         PlayerPrefs.SetInt(PLAYER_PREFS_OFFLINEREWARDSLEVEL, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetEnemy1Speed(float set)
+    public static void SetEnemy1Speed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_ENEMY1SPEED, value);
         PlayerPrefs.Save();
     }
-    public static void SetEnemy1BoostSpeed(float set)
+    public static void SetEnemy1BoostSpeed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_ENEMY1BOOSTSPEED, value);
         PlayerPrefs.Save();
     }
-    public static void SetEnemy2Speed(float set)
+    public static void SetEnemy2Speed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_ENEMY2SPEED, value);
         PlayerPrefs.Save();
     }
-    public static void SetEnemy2BoostSpeed(float set)
+    public static void SetEnemy2BoostSpeed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_ENEMY2BOOSTSPEED, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetEnemyBoostTime(float set)
+    public static void SetEnemyBoostTime(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_ENEMYBOOSTTIME, value);
         PlayerPrefs.Save();
     }
 
-    public static void SetPlayerBarSpeed(float set)
+    public static void SetPlayerBarSpeed(float value)
     {
-        var value = set;
         PlayerPrefs.SetFloat(PLAYER_PREFS_PLAYERBARSPEED, value);
         PlayerPrefs.Save();
     }
-    public static void SetTopSpeed(int set)
+    public static void SetTopSpeed(int value)
     {
-        var value = set;
         PlayerPrefs.SetInt(PLAYER_PREFS_TOPSPEED, value);
         PlayerPrefs.Save();
     }
