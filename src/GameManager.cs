@@ -238,14 +238,14 @@ public class GameManager : MonoBehaviour {
 		diamondsCollectedText.GetComponent<Text> ().text = diamonds.ToString ();
 
 		//Get Upgrade Level and set Level UI
-		int SUL = Utils.GetSpeedUpgradeLevel ();
-		int BUL = Utils.GetBoostUpgradeLevel ();
-		int LUL = Utils.GetLightningUpgradeLevel ();
-		int ORL = Utils.GetOfflineRewardsLevel ();
-		SpeedLevelUIText.GetComponent<Text> ().text = SUL.ToString ();
-		BoostLevelUIText.GetComponent<Text> ().text = BUL.ToString ();
-		LightningLevelUIText.GetComponent<Text> ().text = LUL.ToString ();
-		OfflineRewardsLevelUIText.GetComponent<Text> ().text = ORL.ToString();
+		int speedUpgradeLevel = Utils.GetSpeedUpgradeLevel ();
+		int boostUpgradeLevel = Utils.GetBoostUpgradeLevel ();
+		int lightningUpgradeLevel = Utils.GetLightningUpgradeLevel ();
+		int offlineRewardsLevel = Utils.GetOfflineRewardsLevel ();
+		SpeedLevelUIText.GetComponent<Text> ().text = speedUpgradeLevel.ToString ();
+		BoostLevelUIText.GetComponent<Text> ().text = boostUpgradeLevel.ToString ();
+		LightningLevelUIText.GetComponent<Text> ().text = lightningUpgradeLevel.ToString ();
+		OfflineRewardsLevelUIText.GetComponent<Text> ().text = offlineRewardsLevel.ToString();
 
 		int topspeed = Utils.GetTopSpeed ();
 		topSpeedText.GetComponent<Text> ().text = topspeed.ToString () + " mph";
@@ -254,19 +254,15 @@ public class GameManager : MonoBehaviour {
 		level = Utils.GetLevel ();
 		LevelText.GetComponent<Text> ().text = level.ToString ();
 
-		int BL = Utils.GetBoostUpgradeLevel();
 		// An upgrade costs its base cost times its current level. For example, base 100 at level 3
 		// costs 300. A level of 0 would make the cost 0.
-		upgradeBoostCostUI.GetComponent<Text> ().text = (upgradeBoostBaseCost * BL).ToString();
+		upgradeBoostCostUI.GetComponent<Text> ().text = (upgradeBoostBaseCost * boostUpgradeLevel).ToString();
 
-		int SL = Utils.GetSpeedUpgradeLevel();
-		upgradeSpeedCostUI.GetComponent<Text> ().text = (upgradeSpeedBaseCost * SL).ToString();
+		upgradeSpeedCostUI.GetComponent<Text> ().text = (upgradeSpeedBaseCost * speedUpgradeLevel).ToString();
 
-		int LL = Utils.GetLightningUpgradeLevel();
-		upgradeLightningCostUI.GetComponent<Text>().text= (upgradeLightningCost*LL).ToString();
+		upgradeLightningCostUI.GetComponent<Text>().text= (upgradeLightningCost*lightningUpgradeLevel).ToString();
 
-		int ORL2 = Utils.GetOfflineRewardsLevel();
-		upgradeOfflineRewardsCostUI.GetComponent<Text>().text= (offlineRewardsBaseCost*ORL2).ToString();
+		upgradeOfflineRewardsCostUI.GetComponent<Text>().text= (offlineRewardsBaseCost*offlineRewardsLevel).ToString();
 
 		//Lightning
 		lightningLevel = Utils.GetLightningUpgradeLevel();
@@ -672,22 +668,22 @@ public class GameManager : MonoBehaviour {
 	{
 		int diamonds = Utils.GetDiamonds ();
 
-		int cSUL = Utils.GetSpeedUpgradeLevel ();
-		int cSL = upgradeSpeedBaseCost * cSUL;
+		int speedUpgradeLevel = Utils.GetSpeedUpgradeLevel ();
+		int speedCost = upgradeSpeedBaseCost * speedUpgradeLevel;
 
 		// Affordability is checked before spending. PlayerController.UpgradeSpeed raises the
 		// stored level, so the cost is read again afterwards for the label.
-		if (diamonds >= cSL) 
+		if (diamonds >= speedCost) 
 		{
 			PlayerController.Instance.UpgradeSpeed ();
-			Utils.SpendDiamonds (cSL);
+			Utils.SpendDiamonds (speedCost);
 			playerSource.PlayOneShot (upgradeSound);
 
 			int changedDiamonds = Utils.GetDiamonds ();
 			diamondsCollectedText.GetComponent<Text> ().text = changedDiamonds.ToString ();
 
-			cSUL = Utils.GetSpeedUpgradeLevel ();
-			upgradeSpeedCostUI.GetComponent<Text> ().text = (upgradeSpeedBaseCost * cSUL).ToString ();
+			speedUpgradeLevel = Utils.GetSpeedUpgradeLevel ();
+			upgradeSpeedCostUI.GetComponent<Text> ().text = (upgradeSpeedBaseCost * speedUpgradeLevel).ToString ();
 
 			ButtonStateSet ();
 
@@ -699,22 +695,22 @@ public class GameManager : MonoBehaviour {
 	{
 		int diamonds = Utils.GetDiamonds ();
 
-		int cBUL = Utils.GetBoostUpgradeLevel ();
-		int cBL = upgradeBoostBaseCost * cBUL;
+		int boostUpgradeLevel = Utils.GetBoostUpgradeLevel ();
+		int boostCost = upgradeBoostBaseCost * boostUpgradeLevel;
 
 
 
-		if (diamonds >= cBL) 
+		if (diamonds >= boostCost) 
 		{
 			PlayerController.Instance.UpgradeBoost ();
-			Utils.SpendDiamonds (cBL);
+			Utils.SpendDiamonds (boostCost);
 			playerSource.PlayOneShot (upgradeSound);
 
 			int changedDiamonds = Utils.GetDiamonds ();
 			diamondsCollectedText.GetComponent<Text> ().text = changedDiamonds.ToString ();
 
-			cBUL = Utils.GetBoostUpgradeLevel ();
-			upgradeBoostCostUI.GetComponent<Text> ().text = (upgradeBoostBaseCost * cBUL).ToString ();
+			boostUpgradeLevel = Utils.GetBoostUpgradeLevel ();
+			upgradeBoostCostUI.GetComponent<Text> ().text = (upgradeBoostBaseCost * boostUpgradeLevel).ToString ();
 			ButtonStateSet ();
 
 			upgradeHand.SetActive (false);
@@ -725,10 +721,10 @@ public class GameManager : MonoBehaviour {
 	{
 		int diamonds = Utils.GetDiamonds ();
 
-		int cLUL = Utils.GetLightningUpgradeLevel ();
-		int cLL = upgradeLightningCost * cLUL;
-		if (diamonds >= cLL) {
-			Utils.SpendDiamonds (cLL);
+		int lightningUpgradeLevel = Utils.GetLightningUpgradeLevel ();
+		int lightningCost = upgradeLightningCost * lightningUpgradeLevel;
+		if (diamonds >= lightningCost) {
+			Utils.SpendDiamonds (lightningCost);
 			playerSource.PlayOneShot (upgradeSound);
 
 			int changedDiamonds = Utils.GetDiamonds ();
@@ -736,14 +732,14 @@ public class GameManager : MonoBehaviour {
 
 			// The lightning level is raised here rather than in PlayerController. Each purchase
 			// adds 0.1 to the multiplier, for example 1.0 to 1.1.
-			cLUL++;
-			Utils.SetLightningUpgradeLevel (cLUL);
-			upgradeLightningCostUI.GetComponent<Text> ().text = (upgradeLightningCost * cLUL).ToString ();
+			lightningUpgradeLevel++;
+			Utils.SetLightningUpgradeLevel (lightningUpgradeLevel);
+			upgradeLightningCostUI.GetComponent<Text> ().text = (upgradeLightningCost * lightningUpgradeLevel).ToString ();
 
 			lightningMultiplier += 0.1f;
 
 			Utils.SetLightningSpeed (lightningMultiplier);
-			LightningLevelUIText.GetComponent<Text> ().text = cLUL.ToString ();
+			LightningLevelUIText.GetComponent<Text> ().text = lightningUpgradeLevel.ToString ();
 
 			ButtonStateSet ();
 
@@ -758,14 +754,14 @@ public class GameManager : MonoBehaviour {
 	public void UpgradeOfflineRewards(){
 		int diamonds = Utils.GetDiamonds ();
 
-		int cOFL = Utils.GetOfflineRewardsLevel ();
-		int cON = offlineRewardsBaseCost * cOFL;
-		if (diamonds >= cON) {
+		int offlineRewardsLevel = Utils.GetOfflineRewardsLevel ();
+		int offlineRewardsCost = offlineRewardsBaseCost * offlineRewardsLevel;
+		if (diamonds >= offlineRewardsCost) {
 			// The price uses the level before the increment. The new level is saved before the
 			// diamonds are spent.
-			cOFL++;
-			Utils.SetOfflineRewardsLevel (cOFL);
-			Utils.SpendDiamonds (cON);
+			offlineRewardsLevel++;
+			Utils.SetOfflineRewardsLevel (offlineRewardsLevel);
+			Utils.SpendDiamonds (offlineRewardsCost);
 			playerSource.PlayOneShot (upgradeSound);
 
 			int changedDiamonds = Utils.GetDiamonds ();
@@ -776,10 +772,10 @@ public class GameManager : MonoBehaviour {
 			upgradeEffect.GetComponent<ParticleSystem>().Play(true);
 
 			//Get Upgrade Level and set Level UI
-			cOFL = Utils.GetOfflineRewardsLevel ();
+			offlineRewardsLevel = Utils.GetOfflineRewardsLevel ();
 
-			OfflineRewardsLevelUIText.GetComponent<Text> ().text = cOFL.ToString();
-			upgradeOfflineRewardsCostUI.GetComponent<Text> ().text = (offlineRewardsBaseCost * cOFL).ToString ();
+			OfflineRewardsLevelUIText.GetComponent<Text> ().text = offlineRewardsLevel.ToString();
+			upgradeOfflineRewardsCostUI.GetComponent<Text> ().text = (offlineRewardsBaseCost * offlineRewardsLevel).ToString ();
 
 			ButtonStateSet ();
 
@@ -789,17 +785,17 @@ public class GameManager : MonoBehaviour {
 
 	public void SwitchToMainMenu()
 	{
-		int GC = Utils.GetGameCount();
+		int gameCount = Utils.GetGameCount();
 		// The payout depends on gameResult, using the amounts GameBalancing set when the race
 		// began.
 		if (gameResult == false) {
 			Utils.AddDiamonds (GameLoseDiamondsAmount);
-			int dia = Utils.GetDiamonds ();
-			diamondsCollectedText.GetComponent<Text> ().text = dia.ToString ();
+			int diamonds = Utils.GetDiamonds ();
+			diamondsCollectedText.GetComponent<Text> ().text = diamonds.ToString ();
 		} else if (gameResult == true) {
 			Utils.AddDiamonds (GameWinDiamondsAmount);
-			int dia = Utils.GetDiamonds ();
-			diamondsCollectedText.GetComponent<Text> ().text = dia.ToString ();
+			int diamonds = Utils.GetDiamonds ();
+			diamondsCollectedText.GetComponent<Text> ().text = diamonds.ToString ();
 		} 
 		ButtonStateSet ();
 		DiamondAnimation.SetActive (true);
@@ -813,9 +809,9 @@ public class GameManager : MonoBehaviour {
 		GameOverPopUp.SetActive (false);
 		GameWinPopUp.SetActive (false);
 		// The top-speed panel stays hidden after the first counted game only.
-		if (GC == 1) {
+		if (gameCount == 1) {
 			TopSpeedUI.SetActive (false);
-		} else if (GC != 1) {
+		} else if (gameCount != 1) {
 			TopSpeedUI.SetActive (true);
 		}
 
@@ -829,12 +825,11 @@ public class GameManager : MonoBehaviour {
 		enemy.SetActive (false);
 		CameraController.Instance.CameraOriginSet ();
 		int currentDiam = Utils.GetDiamonds ();
-		int UPB = upgradeSpeedBaseCost;
-		int USL = Utils.GetSpeedUpgradeLevel ();
+		int speedUpgradeLevel = Utils.GetSpeedUpgradeLevel ();
 		// The upgrade hint hand appears only while speed is still at level 1 and the player can
 		// afford it.
-		if (currentDiam >= UPB * USL) {
-			if (USL == 1) {
+		if (currentDiam >= upgradeSpeedBaseCost * speedUpgradeLevel) {
+			if (speedUpgradeLevel == 1) {
 				upgradeHand.SetActive (true);
 			}
 		}
@@ -1022,7 +1017,7 @@ public class GameManager : MonoBehaviour {
 
 	public void PlayEngine()
 	{
-		asource.GetComponent<AudioSource>().clip = startRaceSound;
+		asource.clip = startRaceSound;
 		asource.Play ();
 	}
 
@@ -1057,43 +1052,43 @@ public class GameManager : MonoBehaviour {
 	{
 		int diamonds = Utils.GetDiamonds ();
 
-		int SU = Utils.GetSpeedUpgradeLevel();
-		int SL = upgradeSpeedBaseCost * SU;
+		int speedUpgradeLevel = Utils.GetSpeedUpgradeLevel();
+		int speedCost = upgradeSpeedBaseCost * speedUpgradeLevel;
 
-		int BU = Utils.GetBoostUpgradeLevel();
-		int BL = upgradeBoostBaseCost * BU;
+		int boostUpgradeLevel = Utils.GetBoostUpgradeLevel();
+		int boostCost = upgradeBoostBaseCost * boostUpgradeLevel;
 
-		int LU = Utils.GetLightningUpgradeLevel ();
-		int LL = upgradeLightningCost * LU;
+		int lightningUpgradeLevel = Utils.GetLightningUpgradeLevel ();
+		int lightningCost = upgradeLightningCost * lightningUpgradeLevel;
 
 		//Offline Rewards: Get the current level and calculate next level diamonds cost
 
-		int OFL = Utils.GetOfflineRewardsLevel ();
-		int ON = offlineRewardsBaseCost * OFL;
+		int offlineRewardsLevel = Utils.GetOfflineRewardsLevel ();
+		int offlineRewardsCost = offlineRewardsBaseCost * offlineRewardsLevel;
 
 		// Each upgrade button is enabled exactly when the current diamonds cover the next cost.
-		if (diamonds >= SL) {
-			UpgradeSpeedButton.GetComponent<Button>().interactable = true;
-		} else if (diamonds < SL) {
-			UpgradeSpeedButton.GetComponent<Button>().interactable = false;
+		if (diamonds >= speedCost) {
+			UpgradeSpeedButton.interactable = true;
+		} else if (diamonds < speedCost) {
+			UpgradeSpeedButton.interactable = false;
 		}
 
-		if (diamonds >= BL) {
-			UpgradeBoostButton.GetComponent<Button>().interactable = true;
-		} else if (diamonds < BL) {
-			UpgradeBoostButton.GetComponent<Button>().interactable = false;
+		if (diamonds >= boostCost) {
+			UpgradeBoostButton.interactable = true;
+		} else if (diamonds < boostCost) {
+			UpgradeBoostButton.interactable = false;
 		}
 
-		if (diamonds >= LL) {
-			UpgradeLightningButton.GetComponent<Button>().interactable = true;
-		} else if (diamonds < LL) {
-			UpgradeLightningButton.GetComponent<Button>().interactable = false;
+		if (diamonds >= lightningCost) {
+			UpgradeLightningButton.interactable = true;
+		} else if (diamonds < lightningCost) {
+			UpgradeLightningButton.interactable = false;
 		}
 
-		if (diamonds >= ON) {
-			UpgradeOfflineRewardsButton.GetComponent<Button>().interactable = true;
-		} else if (diamonds < ON) {
-			UpgradeOfflineRewardsButton.GetComponent<Button>().interactable = false;
+		if (diamonds >= offlineRewardsCost) {
+			UpgradeOfflineRewardsButton.interactable = true;
+		} else if (diamonds < offlineRewardsCost) {
+			UpgradeOfflineRewardsButton.interactable = false;
 		}
 	}
 		
