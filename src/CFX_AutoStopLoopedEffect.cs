@@ -7,22 +7,22 @@ public class CFX_AutoStopLoopedEffect : MonoBehaviour
     /// <summary>
     /// Seconds left before the effect stops. It reaches zero or below only once per enable.
     /// </summary>
-    float d;
+    float timeLeft;
 	
 	// OnEnable is called when enabling gameobject
     void OnEnable()
     {
         // Reset on every enable, so an object that is reactivated stops again after its duration.
-        d = effectDuration;
+        timeLeft = effectDuration;
     }
     // Update is called once per frame
     void Update()
     {
         // With a duration of zero or less the countdown never runs and the effect keeps playing.
-        if (d > 0)
+        if (timeLeft > 0)
         {
-            d -= Time.deltaTime;
-            if (d <= 0)
+            timeLeft -= Time.deltaTime;
+            if (timeLeft <= 0)
             {
                 // Stop(true) also stops child particle systems. Any CFX_Demo_Translate is disabled
                 // as well.
