@@ -18,7 +18,7 @@ public class CollectibleController : MonoBehaviour
         explosionEffect.SetActive(false);
         // The count shown is the stored total across races, not only this run.
         diamondsCollected = Utils.GetDiamonds();
-        collectibleScore.GetComponent<Text>().text = diamondsCollected.ToString() + "";        
+        collectibleScore.GetComponent<Text>().text = diamondsCollected.ToString();        
     }
 
     private void OnTriggerEnter(Collider col)
@@ -33,7 +33,7 @@ public class CollectibleController : MonoBehaviour
             this.gameObject.SetActive(false);
             Utils.AddDiamonds(1);
             diamondsCollected = Utils.GetDiamonds();
-            collectibleScore.GetComponent<Text>().text = diamondsCollected.ToString() + "";
+            collectibleScore.GetComponent<Text>().text = diamondsCollected.ToString();
             GameManager.Instance.PlayDiamondSound2();
         }
     }

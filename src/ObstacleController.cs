@@ -25,7 +25,7 @@ public class ObstacleController : MonoBehaviour
 
         // Both names must match exactly, so renaming the player or obstacle objects silently stops
         // death detection.
-        if (col.gameObject.gameObject.name == "Player" && gameObject.name == "Obstacle")
+        if (col.gameObject.name == "Player" && gameObject.name == "Obstacle")
         {
             Debug.Log("Collision Detected 2");
             isDead = true;

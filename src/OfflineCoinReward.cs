@@ -29,9 +29,7 @@ public class OfflineCoinReward : MonoBehaviour
         /// <returns>The time elapsed since last saved.</returns>
         public TimeSpan GetTimeElapsed()
         {
-            TimeSpan result = DateTime.Now - timeStamp;
-
-            return result;
+            return DateTime.Now - timeStamp;
         }
     }
     public enum RewardSystem

@@ -183,8 +183,7 @@ public class PlayerController : MonoBehaviour
             onFireCount = 3;
             OnFireEffect.SetActive(true);
             BarOnFireEffect.SetActive(true);
-            var boost = Utils.GetMegaBoostSpeed();
-            megaBoostSpeedMultiplier = boost*1.03f;
+            megaBoostSpeedMultiplier = Utils.GetMegaBoostSpeed()*1.03f;
         }
 
         Animator animatorBar = RadialProgressBar.GetComponent<Animator>();

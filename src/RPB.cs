@@ -45,7 +45,7 @@ public class RPB : MonoBehaviour
         FillImage.SetActive(true);
         Invoke("DisableFill", 0.35f);
 
-        currentAmount = currentAmount - currentAmount;
+        currentAmount = 0;
     }
 
     public void UpdateBar()
