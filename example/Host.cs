@@ -29,7 +29,7 @@ public sealed class Host
                 said = Click(parts[1]);
                 break;
             case "wait":
-                for (int frames = (int)Math.Round(Number(parts[1]) * 60); frames > 0; frames--) Engine.Frame();
+                for (int frames = (int)Math.Round(Number(parts[1]) / Engine.FrameTime); frames > 0; frames--) Engine.Frame();
                 break;
             case "wait-bar":
                 double wanted = Number(parts[1]);

@@ -57,7 +57,7 @@ static class Play
     {
         for (int frames = 0; !done(); frames++)
         {
-            Assert.True(frames < seconds * 60, "timed out");
+            Assert.True(frames < seconds / Engine.FrameTime, "timed out");
             Engine.Frame();
         }
         Assert.Empty(Engine.Errors);
